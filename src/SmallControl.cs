@@ -88,6 +88,9 @@ public class SmallControl : MonoBehaviour {
 		Levobj=GameObject.Find("LM3");
 		Levobj.transform.Translate(offset);
 		LevList.Add(Levobj);
+		for(int p=0;p<LevList.Count;p++)
+			for(int i=0;i<LevList[p].transform.childCount;i++)
+				(LevList[p].transform.GetChild(i).GetComponent(typeof(LevSelect))as LevSelect).StartRun(p*20+i,null);
 	}
 	
 	// Update is called once per frame
