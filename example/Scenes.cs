@@ -138,10 +138,11 @@ public static class Scenes
         Button("BackBut", "UI_btn_back_up", "UI_btn_back_down", -180, 392, typeof(MenuBut));
         Button("ReplayBut", 0, 392);
         Button("MenuBut", 180, 392);
+        // PanelHL last: its fade-out hides the others, so theirs must have ended in that frame.
         string[] names = { "Panel", "best", "Bnum1", "Bnum2", "Lscrew", "Mscrew", "Mscrew1", "Rscrew", "move", "Mnum1", "Mnum2",
-            "TapContinue", "Guan", "Gh1", "Gh2", "GLevelP", "LevelN", "Lnum1", "Lnum2", "GridGuan", "PanelHL", "full", "Fnum1", "Fnum2",
+            "TapContinue", "Guan", "Gh1", "Gh2", "GLevelP", "LevelN", "Lnum1", "Lnum2", "GridGuan", "full", "Fnum1", "Fnum2",
             "Fnum3", "FPercent", "OverPanel", "OverResult", "Star1", "Star2", "Star3", "OverBg", "OverGross", "PanelTop", "GreenLeft",
-            "GreenRight", "GreenBottom", "RateObj", "HelpBg", "HelpFinger" };
+            "GreenRight", "GreenBottom", "RateObj", "HelpBg", "HelpFinger", "PanelHL" };
         for (int i = 0; i < names.Length; i++)
             Sprite(names[i], names[i], -200 + 40 * (i % 11), 340 - 30 * (i / 11));
         GameObject.Find("TapContinue").transform.position = new Vector3(0, -300, 0);
