@@ -189,7 +189,10 @@ public class TouchControl : MonoBehaviour {
         int OverCount = 0;
         foreach (LinePath lp in PathList)
         {
-            Filled += lp.Cells.Count;
+            if (lp.Cells.Count > 1)
+            {
+                Filled += lp.Cells.Count;
+            }
             if (lp.bOver)
             {
                 OverCount++;

@@ -55,7 +55,12 @@ public abstract class GameTest : IDisposable
 
     protected static string Sprite(string name)
     {
-        exSprite sp = (exSprite)GameObject.Find(name).GetComponent(typeof(exSprite));
+        return Sprite(GameObject.Find(name));
+    }
+
+    protected static string Sprite(GameObject go)
+    {
+        exSprite sp = (exSprite)go.GetComponent(typeof(exSprite));
         return sp.atlas.GetName(sp.index);
     }
 
