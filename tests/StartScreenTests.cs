@@ -17,14 +17,19 @@ public class StartScreenTests : GameTest
         Assert.True(GameObject.Find("logo2").renderer.materials[0].color.a < 0.5f);
         Run("wait 3");
         Assert.True(GameObject.Find("logo2").renderer.materials[0].color.a > 0.5f);
-        bool blinked = false, smiled = false;
+        int blinks = 0, smiles = 0;
+        bool blink = false, smile = false;
         for (int i = 0; i < 600; i++)
         {
             Player.Frame();
-            blinked |= GameObject.Find("blink") != null;
-            smiled |= GameObject.Find("smile") != null && GameObject.Find("shine") != null;
+            if (blink != (GameObject.Find("blink") != null))
+                blinks++;
+            if (smile != (GameObject.Find("smile") != null && GameObject.Find("shine") != null))
+                smiles++;
+            blink = GameObject.Find("blink") != null;
+            smile = GameObject.Find("smile") != null && GameObject.Find("shine") != null;
         }
-        Assert.True(blinked && smiled);
+        Assert.True(blinks >= 2 && smiles >= 2);
         ClearOutput();
         Run("tap 240 267");
         Assert.Contains("android EndAd()", Output);

@@ -53,8 +53,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object obj)
         {
-            GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
-            go.kept = true;
+            ((GameObject)obj).kept = true;
         }
     }
 
