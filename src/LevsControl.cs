@@ -15,9 +15,9 @@ public class LevsControl : MonoBehaviour
     {
         System.IntPtr obj_Class = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
         System.IntPtr field_Activity = AndroidJNI.GetStaticFieldID(obj_Class, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.GetStaticObjectField(obj_Class, field_Activity);
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(obj_Class, field_Activity));
 
-        cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/flow/FlowTapActivity");
+        cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/flow/FlowTapActivity"));
     }
     void CallAdDisplay(int pos)
     {
@@ -262,5 +262,7 @@ public class LevsControl : MonoBehaviour
     void OnDestroy()
     {
         CallAdClose();
+        AndroidJNI.DeleteGlobalRef(obj_Activity);
+        AndroidJNI.DeleteGlobalRef(cls_OurAppNameActivityClass);
     }
 }

@@ -28,8 +28,8 @@ public class SmallControl : MonoBehaviour {
 	{
 		IntPtr cls_UnityPlayer = AndroidJNI.FindClass( "com/unity3d/player/UnityPlayer" ); 
 		IntPtr fid_Activity = AndroidJNI.GetStaticFieldID( cls_UnityPlayer, "currentActivity", "Landroid/app/Activity;" );
-		obj_Activity = AndroidJNI.GetStaticObjectField( cls_UnityPlayer, fid_Activity );
-		cls_OurAppNameActivityClass = AndroidJNI.FindClass( "com/eltania/flow/FlowTapActivity" );
+		obj_Activity = AndroidJNI.NewGlobalRef( AndroidJNI.GetStaticObjectField( cls_UnityPlayer, fid_Activity ) );
+		cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef( AndroidJNI.FindClass( "com/eltania/flow/FlowTapActivity" ) );
 	}
 	
 	void CallAdDisplay(int pos)
@@ -261,5 +261,7 @@ public class SmallControl : MonoBehaviour {
 	}
 	void OnDestroy(){
 		CallAdClose();
+		AndroidJNI.DeleteGlobalRef(obj_Activity);
+		AndroidJNI.DeleteGlobalRef(cls_OurAppNameActivityClass);
 	}
 }

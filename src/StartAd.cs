@@ -16,8 +16,8 @@ public class StartAd : MonoBehaviour {
 	{
 		IntPtr playerClass = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
 		IntPtr activityField = AndroidJNI.GetStaticFieldID(playerClass, "currentActivity", "Landroid/app/Activity;");
-		obj_Activity = AndroidJNI.GetStaticObjectField(playerClass, activityField);
-		cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/flow/FlowTapActivity");
+		obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(playerClass, activityField));
+		cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/flow/FlowTapActivity"));
 	}
 
 	public void CallAdDisplay(int pos)
@@ -88,5 +88,7 @@ public class StartAd : MonoBehaviour {
 	void OnDestroy()
 	{
 		CallAdClose();
+		AndroidJNI.DeleteGlobalRef(obj_Activity);
+		AndroidJNI.DeleteGlobalRef(cls_OurAppNameActivityClass);
 	}
 }

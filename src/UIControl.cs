@@ -18,10 +18,10 @@ public class UIControl : MonoBehaviour
 	{
 		System.IntPtr cls_UnityPlayer = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");		
 		System.IntPtr fieldID_activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayer, "currentActivity","Landroid/app/Activity;");
-		obj_Activity = AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fieldID_activity);
+		obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fieldID_activity));
 
 		// find your own
-		cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/flow/FlowTapActivity");
+		cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/flow/FlowTapActivity"));
 	}	
 	
 	
@@ -1300,5 +1300,7 @@ public class UIControl : MonoBehaviour
 	void OnDestroy()
 	{
 		CallAdClose();
+		AndroidJNI.DeleteGlobalRef(obj_Activity);
+		AndroidJNI.DeleteGlobalRef(cls_OurAppNameActivityClass);
 	}
 }

@@ -1,7 +1,9 @@
 // Stand-in for Unity's AndroidJNI bridge and the game's Android activity
 // com/eltania/flow/FlowTapActivity (banner and full-screen ads, rate dialog, sharing, more games),
 // which are not here: every call the scripts make to the activity is printed, nothing is shown,
-// and a boolean call answers false.
+// and a boolean call answers false. As on a device, the references that FindClass and
+// GetStaticObjectField hand out are local: they go at the end of the frame, and a later call
+// with one fails, as JNI aborts on a stale reference; NewGlobalRef keeps one until DeleteGlobalRef.
 using System;
 using System.Collections.Generic;
 
@@ -16,19 +18,38 @@ namespace UnityEngine
     {
         const string Activity = "com/unity3d/player/UnityPlayer.currentActivity";
         const string ActivityClass = "com/eltania/flow/FlowTapActivity";
-        static readonly List<string> names = new List<string>();
+        static readonly Dictionary<IntPtr, string> names = new Dictionary<IntPtr, string>();
+        static readonly List<IntPtr> locals = new List<IntPtr>();
+        static int count;
 
         static IntPtr Handle(string name)
         {
-            if (!names.Contains(name))
-                names.Add(name);
-            return new IntPtr(names.IndexOf(name) + 1);
+            IntPtr handle = new IntPtr(++count);
+            names[handle] = name;
+            return handle;
+        }
+
+        static IntPtr LocalRef(string name)
+        {
+            IntPtr handle = Handle(name);
+            locals.Add(handle);
+            return handle;
         }
 
         static string Name(IntPtr handle)
         {
-            int index = handle.ToInt32() - 1;
-            return index >= 0 && index < names.Count ? names[index] : "";
+            string name;
+            if (!names.TryGetValue(handle, out name))
+                throw new InvalidOperationException("JNI ERROR: accessed stale reference " + handle);
+            return name;
+        }
+
+        // The end of a frame, when the player returns to Java: the frame's local references go.
+        internal static void EndFrame()
+        {
+            foreach (IntPtr handle in locals)
+                names.Remove(handle);
+            locals.Clear();
         }
 
         public static int AttachCurrentThread()
@@ -38,7 +59,17 @@ namespace UnityEngine
 
         public static IntPtr FindClass(string name)
         {
-            return Handle(name);
+            return LocalRef(name);
+        }
+
+        public static IntPtr NewGlobalRef(IntPtr obj)
+        {
+            return Handle(Name(obj));
+        }
+
+        public static void DeleteGlobalRef(IntPtr obj)
+        {
+            names.Remove(obj);
         }
 
         public static IntPtr GetStaticFieldID(IntPtr clazz, string name, string sig)
@@ -48,11 +79,12 @@ namespace UnityEngine
 
         public static IntPtr GetStaticObjectField(IntPtr clazz, IntPtr fieldID)
         {
-            return fieldID;
+            return LocalRef(Name(fieldID));
         }
 
         public static IntPtr GetMethodID(IntPtr clazz, string name, string sig)
         {
+            Name(clazz);
             return Handle(name + sig);
         }
 

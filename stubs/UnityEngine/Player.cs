@@ -100,6 +100,7 @@ namespace UnityEngine
             }
             Time.fixedTime += Time.deltaTime;
             Input.Clear();
+            AndroidJNI.EndFrame();
         }
 
         // Runs OnDrawGizmos on the scene's behaviours, as the editor does; Gizmos.DrawLine prints.
