@@ -19,8 +19,10 @@ public static class Host
         if (words.Length == 0)
             return;
         float[] numbers = new float[words.Length - 1];
+        // A word that is no number makes the command unknown: the help line.
         for (int i = 1; i < words.Length; i++)
-            numbers[i - 1] = float.Parse(words[i], CultureInfo.InvariantCulture);
+            if (!float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i - 1]))
+                words[0] = "";
         if (words[0] == "tap" && numbers.Length == 2)
             Drag(numbers);
         else if (words[0] == "drag" && numbers.Length >= 4 && numbers.Length % 2 == 0)

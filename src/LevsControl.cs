@@ -156,7 +156,7 @@ public class LevsControl : MonoBehaviour
 
                 }
             }
-            else if (Input.GetTouch(0).phase == TouchPhase.Ended)
+            else if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
             {
                 if (MoveState == 2)
                 {

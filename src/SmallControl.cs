@@ -162,15 +162,15 @@ public class SmallControl : MonoBehaviour {
 					}
 				}
 				
-			}else if(Input.GetTouch(0).phase==TouchPhase.Ended){
+			}else if(Input.GetTouch(0).phase==TouchPhase.Ended || Input.GetTouch(0).phase==TouchPhase.Canceled){
+				if(ClickObj!=null){
+					LevSelect lvsel=ClickObj.GetComponent(typeof(LevSelect))as LevSelect;
+					lvsel.ClickUp();
+					ClickObj=null;
+				}
 				if(MoveState==0 || MoveState==1){
 				}else if(MoveState==2){
 					MD.PlaySource("button",false,1);
-					if(ClickObj!=null){
-						LevSelect lvsel=ClickObj.GetComponent(typeof(LevSelect))as LevSelect;
-						lvsel.ClickUp();
-						ClickObj=null;
-					}
 					if(MoveAdd>0){
 						int cout=LevList.Count;
 						GameObject levobj=null;

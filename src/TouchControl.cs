@@ -86,7 +86,7 @@ public class TouchControl : MonoBehaviour {
         {
             TouchMove(Pos);
         }
-        else if (touch.phase == TouchPhase.Ended)
+        else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
         {
             TouchEnd();
         }
