@@ -84,7 +84,7 @@ namespace UnityEngine
 
         public static IntPtr GetMethodID(IntPtr clazz, string name, string sig)
         {
-            Name(clazz);
+            Name(clazz); // a stale class fails here, as on a device
             return Handle(name + sig);
         }
 
