@@ -36,12 +36,12 @@ public class CirclePos : MonoBehaviour {
         {
             di = new DengInfo();
             di.ObjLight = this.transform.GetChild(i).gameObject;
-            di.GridPos = tc.CaclulatePostion(di.ObjLight.transform.position);
-            Vector3 GridPos = tc.ConverToPostion(di.GridPos);
+            di.GridPos = tc.CalculatePosition(di.ObjLight.transform.position);
+            Vector3 GridPos = tc.ConvertToPosition(di.GridPos);
             di.ObjLight.transform.position = new Vector3(GridPos.x, GridPos.y, di.ObjLight.transform.position.z);
             
             exSprite sp = (exSprite)di.ObjLight.GetComponent(typeof(exSprite));
-            float scale = tc.DusnLen * 1.0f / (sp.width);
+            float scale = tc.RectLen * 1.0f / (sp.width);
             sp.scale = new Vector2(scale, scale);
             
             Deng deng = (Deng)di.ObjLight.GetComponent(typeof(Deng));

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class TouchControl : MonoBehaviour {
 
     public int RectCount;
-    public int DusnLen;
+    public int RectLen;
     public GameObject LightBroken;
     public GameObject LightLv;
     public List<GameObject> LevList = new List<GameObject>();
@@ -34,7 +34,7 @@ public class TouchControl : MonoBehaviour {
         UIC = (UIControl)GameObject.Find("UI").GetComponent(typeof(UIControl));
         cm = GameObject.Find("Main Camera").camera;
         RectCount = MD.GetCurrentMan() + 5;
-        DusnLen = 480 / RectCount;
+        RectLen = 480 / RectCount;
 
         GameObject LevObj = (GameObject)Instantiate(LevList[MD.GetCurrentLevel()]);
         LevObj.transform.position = this.transform.position;
@@ -77,7 +77,7 @@ public class TouchControl : MonoBehaviour {
         {
             return;
         }
-        Vector3 Pos = CaclulatePostion(cm.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, 0)));
+        Vector3 Pos = CalculatePosition(cm.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, 0)));
         if (touch.phase == TouchPhase.Began)
         {
             TouchBegin(Pos);
@@ -169,7 +169,7 @@ public class TouchControl : MonoBehaviour {
         GameObject Line = new GameObject("line_" + CurPath.mType);
         exSprite sp = (exSprite)Line.AddComponent(typeof(exSprite));
         sp.SetSprite(ls.atlas, ls.atlas.GetIndexByName("line_" + CurPath.mType));
-        Vector3 LinePos = ConverToPostion(Pos);
+        Vector3 LinePos = ConvertToPosition(Pos);
         Line.transform.position = new Vector3(LinePos.x, LinePos.y, this.transform.position.z);
         Line.transform.parent = this.transform;
         AddCell(Pos, Line);
@@ -293,18 +293,18 @@ public class TouchControl : MonoBehaviour {
         return Count;
     }
 
-    public Vector3 CaclulatePostion(Vector3 Pos)
+    public Vector3 CalculatePosition(Vector3 Pos)
     {
-        float Left = this.transform.position.x - RectCount * DusnLen / 2.0f;
-        float Top = this.transform.position.y + RectCount * DusnLen / 2.0f;
-        return new Vector3(Mathf.Floor((Pos.x - Left) / DusnLen), Mathf.Floor((Top - Pos.y) / DusnLen), 0);
+        float Left = this.transform.position.x - RectCount * RectLen / 2.0f;
+        float Top = this.transform.position.y + RectCount * RectLen / 2.0f;
+        return new Vector3(Mathf.Floor((Pos.x - Left) / RectLen), Mathf.Floor((Top - Pos.y) / RectLen), 0);
     }
 
-    public Vector3 ConverToPostion(Vector3 Grid)
+    public Vector3 ConvertToPosition(Vector3 Grid)
     {
-        float Left = this.transform.position.x - RectCount * DusnLen / 2.0f;
-        float Top = this.transform.position.y + RectCount * DusnLen / 2.0f;
-        return new Vector3(Left + DusnLen * Grid.x + DusnLen / 2.0f, Top - DusnLen * Grid.y - DusnLen / 2.0f, this.transform.position.z);
+        float Left = this.transform.position.x - RectCount * RectLen / 2.0f;
+        float Top = this.transform.position.y + RectCount * RectLen / 2.0f;
+        return new Vector3(Left + RectLen * Grid.x + RectLen / 2.0f, Top - RectLen * Grid.y - RectLen / 2.0f, this.transform.position.z);
     }
 
     public int GetGameState()

@@ -1230,9 +1230,9 @@ public class UIControl : MonoBehaviour
 	{
 		GameObject to = GameObject.FindGameObjectWithTag("Touch");
 		TouchControl TC = (TouchControl)to.GetComponent(typeof(TouchControl));
-		Vector3 v3 = TC.ConverToPostion(new Vector3(1,4,0));
+		Vector3 v3 = TC.ConvertToPosition(new Vector3(1,4,0));
 
-		iTween.MoveTo(HelpFinger, iTween.Hash("position", new Vector3(v3.x + TC.DusnLen*2/3, v3.y - TC.DusnLen*2/3, HelpFinger.transform.position.z), 
+		iTween.MoveTo(HelpFinger, iTween.Hash("position", new Vector3(v3.x + TC.RectLen*2/3, v3.y - TC.RectLen*2/3, HelpFinger.transform.position.z), 
 												"time", 2.0f, "easetype", iTween.EaseType.linear, "delay", 1f,
 												"oncompletetarget", gameObject, "oncomplete", "HelpTo1"));	
 	}
@@ -1240,9 +1240,9 @@ public class UIControl : MonoBehaviour
 	{
 		GameObject to = GameObject.FindGameObjectWithTag("Touch");
 		TouchControl TC = (TouchControl)to.GetComponent(typeof(TouchControl));
-		Vector3 v3 = TC.ConverToPostion(new Vector3(4,4,0));
+		Vector3 v3 = TC.ConvertToPosition(new Vector3(4,4,0));
 		
-		iTween.MoveTo(HelpFinger, iTween.Hash("position", new Vector3(v3.x + TC.DusnLen*2/3, v3.y - TC.DusnLen*2/3, HelpFinger.transform.position.z), 
+		iTween.MoveTo(HelpFinger, iTween.Hash("position", new Vector3(v3.x + TC.RectLen*2/3, v3.y - TC.RectLen*2/3, HelpFinger.transform.position.z), 
 												"time", 2.0f, "easetype", iTween.EaseType.linear, "delay", 1f,
 												"oncompletetarget", gameObject, "oncomplete", "HelpTo2"));	
 	}
@@ -1250,9 +1250,9 @@ public class UIControl : MonoBehaviour
 	{
 		GameObject to = GameObject.FindGameObjectWithTag("Touch");
 		TouchControl TC = (TouchControl)to.GetComponent(typeof(TouchControl));
-		Vector3 v3 = TC.ConverToPostion(new Vector3(4,3,0));
+		Vector3 v3 = TC.ConvertToPosition(new Vector3(4,3,0));
 		
-		iTween.MoveTo(HelpFinger, iTween.Hash("position", new Vector3(v3.x + TC.DusnLen*2/3, v3.y - TC.DusnLen*2/3, HelpFinger.transform.position.z), 
+		iTween.MoveTo(HelpFinger, iTween.Hash("position", new Vector3(v3.x + TC.RectLen*2/3, v3.y - TC.RectLen*2/3, HelpFinger.transform.position.z), 
 												"time", 0.8f, "easetype", iTween.EaseType.linear, "delay", 0f,
 												"oncompletetarget", gameObject, "oncomplete", "HelpTo3"));	
 	}

@@ -154,7 +154,7 @@ public class HelpTests : PlayTest
         Enter(0, 0);
         Assert.Equal(3, Board.GetGameState());
         Assert.True(Shown("HelpFinger"));
-        Vector3 last = Board.ConverToPostion(new Vector3(4, 3, 0));
+        Vector3 last = Board.ConvertToPosition(new Vector3(4, 3, 0));
         bool reached = false;
         for (int i = 0; i < 30 * 25 && Shown("HelpFinger"); i++)
         {

@@ -83,16 +83,16 @@ public class BoardRuleTests : PlayTest
             Enter(man, 1);
             int n = man + 5, d = 480 / n;
             Assert.Equal(n, Board.RectCount);
-            Assert.Equal(d, Board.DusnLen);
+            Assert.Equal(d, Board.RectLen);
             foreach (int c in new[] { 0, n - 1 })
             {
-                Vector3 centre = Board.ConverToPostion(new Vector3(c, n - 1 - c, 0));
+                Vector3 centre = Board.ConvertToPosition(new Vector3(c, n - 1 - c, 0));
                 Assert.Equal(-n * d / 2f + d * c + d / 2f, centre.x);
                 Assert.Equal(15 + n * d / 2f - d * (n - 1 - c) - d / 2f, centre.y);
-                Assert.Equal(new Vector3(c, n - 1 - c, 0), Board.CaclulatePostion(centre));
+                Assert.Equal(new Vector3(c, n - 1 - c, 0), Board.CalculatePosition(centre));
             }
-            Assert.Equal(new Vector3(0, 0, 0), Board.CaclulatePostion(new Vector3(-n * d / 2f + 1, 15 + n * d / 2f - 1, 0)));
-            Assert.Equal(new Vector3(-1, -1, 0), Board.CaclulatePostion(new Vector3(-n * d / 2f - 1, 15 + n * d / 2f + 1, 0)));
+            Assert.Equal(new Vector3(0, 0, 0), Board.CalculatePosition(new Vector3(-n * d / 2f + 1, 15 + n * d / 2f - 1, 0)));
+            Assert.Equal(new Vector3(-1, -1, 0), Board.CalculatePosition(new Vector3(-n * d / 2f - 1, 15 + n * d / 2f + 1, 0)));
         }
     }
 
