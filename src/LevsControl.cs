@@ -13,23 +13,23 @@ public class LevsControl : MonoBehaviour
     }
     void InitAndroidCall()
     {
-        System.IntPtr obj_Class = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
-        System.IntPtr field_Activity = AndroidJNI.GetStaticFieldID(obj_Class, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(obj_Class, field_Activity));
+        System.IntPtr cls_UnityPlayer = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
+        System.IntPtr field_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayer, "currentActivity", "Landroid/app/Activity;");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayer, field_Activity));
 
         cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/flow/FlowTapActivity"));
     }
     void CallAdDisplay(int pos)
     {
 
-        System.IntPtr method_Test = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
+        System.IntPtr method_StartAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
         // call Java class
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] parms = new jvalue[1];
             parms[0].i = pos;
-            AndroidJNI.CallVoidMethod(obj_Activity, method_Test, parms);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_StartAd, parms);
 
 
         }
@@ -37,13 +37,13 @@ public class LevsControl : MonoBehaviour
     void CallAdClose()
     {
 
-        System.IntPtr method_Test = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "EndAd", "()V");
+        System.IntPtr method_EndAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "EndAd", "()V");
         // call Java class
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] parms = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, method_Test, parms);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_EndAd, parms);
         }
     }
     float ClickDis = 10f;
