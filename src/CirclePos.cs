@@ -17,12 +17,10 @@ public class CirclePos : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        if(mState == 0)
         {
-            if(mState == 0)
-            {
-                InitLightPos();
-                return;
-            }
+            InitLightPos();
+            return;
         }
 	}
 

@@ -44,7 +44,7 @@ public class Deng : MonoBehaviour {
             exSprite sp0 = (exSprite)Light0.GetComponent(typeof(exSprite));
             exSprite sp1 = (exSprite)this.GetComponent(typeof(exSprite));
             sp0.SetSprite(sp1.atlas, sp1.atlas.GetIndexByName(light0name));
-            sp0.scale = new Vector2(sp1.scale.x, sp1.scale.y);
+            sp0.scale = sp1.scale;
         }
         CameraControl cc = (CameraControl)GameObject.Find("Main Camera").GetComponent(typeof(CameraControl));
         ln = (GameObject)Instantiate(cc.LightOn);
@@ -97,7 +97,7 @@ public class Deng : MonoBehaviour {
             exSprite sp0 = (exSprite)Light0.GetComponent(typeof(exSprite));
             exSprite sp1 = (exSprite)this.GetComponent(typeof(exSprite));
             sp0.SetSprite(sp1.atlas, sp1.atlas.GetIndexByName(light0name));
-            sp0.scale = new Vector2(sp1.scale.x, sp1.scale.y);
+            sp0.scale = sp1.scale;
         }
 
         

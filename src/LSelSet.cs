@@ -19,7 +19,7 @@ public class LSelSet : MonoBehaviour
                 ScaleVec.x = (ScaleDis - this.transform.position.x) * (1.0f - 0.7f) / ScaleDis + 0.7f;
                 ScaleVec.y = ScaleVec.x;
                 exSprite es = (exSprite)this.GetComponent(typeof(exSprite));
-                es.scale = new Vector2(ScaleVec.x, ScaleVec.y);
+                es.scale = ScaleVec;
             }
         }
         else
@@ -31,7 +31,7 @@ public class LSelSet : MonoBehaviour
                     ScaleVec.x = (ScaleDis - Mathf.Abs(this.transform.position.x)) * (1.0f - 0.7f) / ScaleDis + 0.7f;
                     ScaleVec.y = ScaleVec.x;
                     exSprite es = (exSprite)this.GetComponent(typeof(exSprite));
-                    es.scale = new Vector2(ScaleVec.x, ScaleVec.y);
+                    es.scale = ScaleVec;
                 }
             }
         }

@@ -108,7 +108,7 @@ public class LevsControl : MonoBehaviour
                 MoveState = 0;
                 MoveAdd = 0;
                 Vector3 VT = cm.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
-                StartPos = new Vector3(VT.x, VT.y, VT.z);
+                StartPos = VT;
             }
             else if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
@@ -147,7 +147,6 @@ public class LevsControl : MonoBehaviour
                     }
                     int TempCount = LevList.Count;
                     GameObject TempObj = null;
-                    Vector2 ScaleVec = new Vector2(1.0f, 1.0f);
                     for (int i = 0; i < TempCount; i++)
                     {
                         TempObj = LevList[i];

@@ -101,7 +101,7 @@ public class SmallControl : MonoBehaviour {
 				MoveState=0;
 				MoveAdd=0;
 				Vector3 pos=cm.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x,Input.GetTouch(0).position.y,0));
-				StartPos=new Vector3(pos.x,pos.y,pos.z);
+				StartPos=pos;
 				if(MoveState==0 || MoveState==1){
 					int LIdx=-1;
 					for(int i=0;i<LevList.Count;i++){
@@ -155,7 +155,6 @@ public class SmallControl : MonoBehaviour {
 					}
 					int cout=LevList.Count;
 					GameObject levobj=null;
-					Vector2 normal=new Vector2(1,1);
 					for(int i=0;i<cout;i++){
 						levobj=LevList[i];
 						levobj.transform.Translate(offset);

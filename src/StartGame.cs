@@ -16,9 +16,8 @@ public class StartGame : MonoBehaviour {
 		
 	void Awake()
 	{
-		GameObject cObj = null;
 		if (GameObject.FindGameObjectsWithTag ("data").Length <= 0) {
-			cObj = (GameObject)Instantiate (ObjData);		
+			Instantiate (ObjData);		
 		}
 
 	}
