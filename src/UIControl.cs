@@ -814,14 +814,14 @@ public class UIControl : MonoBehaviour
 		bool bNextEnable = true;
 		if(cm.pixelWidth <= 240)
 		{
-			if(MD.GetCurrentMan() == 2 && MD.GetCurrentLevel() == 59)
+			if(MD.GetCurrentMan() == 2 && MD.GetCurrentLevel() == MD.MaxLevel - 1)
 			{
 				bNextEnable = false;
 			}
 		}
 		else
 		{
-			if(MD.GetCurrentMan() == 3 && MD.GetCurrentLevel() == 59)
+			if(MD.GetCurrentMan() == 3 && MD.GetCurrentLevel() == MD.MaxLevel - 1)
 			{
 				bNextEnable = false;
 			}
